@@ -55,7 +55,7 @@ namespace dorbenor.webcon.core.Configuration
                 // The file is optional (second argument true), so a missing appsettings.json
                 // yields an empty configuration rather than an exception.
                 var configuration = builder
-                    .AddJsonFile(EnovaUtils.AssemblyDirectory + "\\appsettings.json", true, true)
+                    .AddJsonFile(Path.Combine(EnovaUtils.AssemblyDirectory, "appsettings.json"), true, false)
                     .Build();
 
                 // Build never returns null here; a missing section instead makes Get return null,
