@@ -19,10 +19,12 @@ public class Sync
 {
     private static readonly Logger log = LogManager.GetCurrentClassLogger();
     /// <summary>
-    /// Only DocumentSyncItem takes part; the other items are not listed here.
+    /// Run in this order: the client, then the employees, then the documents filed under them.
     /// </summary>
     private readonly object[] providers = new object[]
     {
+        new ClientSyncItem(),
+        new EmployeeSyncItem(),
         new DocumentSyncItem(),
     };
 

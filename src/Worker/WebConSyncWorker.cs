@@ -1,9 +1,13 @@
 using dorbenor.webcon.core.Configuration;
+using dorbenor.webcon.core.Model;
 using dorbenor.webcon.core.Provider;
 using dorbenor.webcon.core.Sync;
 using SimpleInjector;
 using Soneta.Business;
 using System.Linq;
+using dorbenor.webcon.core.Worker;
+
+[assembly: Worker(typeof(WebConSyncWorker), typeof(WebConFiles))]
 
 namespace dorbenor.webcon.core.Worker
 {
