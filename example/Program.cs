@@ -1,11 +1,13 @@
 // Plays the ERP's part for the add-on, against the WebCon stand-in (stubs/WebCon) started beforehand:
 // makes the ERP database named in appsettings.json with a few employees and the company NIP, runs the
-// add-on's registered synchronisation action as the ERP menu would, and lists the imported files.
+// add-on's registered synchronisation action as the ERP menu would, lists the imported files, then downloads
+// the first file's attachment, saves it in the current folder and names its preview form.
 using System.Reflection;
 using dorbenor.webcon.core.Configuration;
 using dorbenor.webcon.core.Model;
 using Soneta.Business;
 using Soneta.Business.App;
+using Soneta.Business.UI;
 using Soneta.Core;
 using Soneta.Kadry;
 using Soneta.Types;
@@ -50,4 +52,13 @@ using (var session = login.CreateSession(false, false))
     Console.WriteLine($"Imported files: {files.Count}");
     foreach (var f in files)
         Console.WriteLine($"  {f.ExternalId} {f.DocumentSignature} {f.Katalog} / {f.Subcategory.NamePolish} employee {f.Employee.Kod} date {f.DocumentDate}");
+
+    // The file's page: download, then save and preview.
+    var file = files[0];
+    Console.WriteLine($"Downloading the file of document {file.ExternalId}");
+    file.PobierzPlik();
+    using (var output = File.Create(file.Filename))
+        file.ZapiszPlik().CopyTo(output);
+    Console.WriteLine($"{file.ServiceStatus}: saved '{file.Filename}' ({new FileInfo(file.Filename).Length} bytes) in {Environment.CurrentDirectory}");
+    Console.WriteLine($"Preview form: {((IncludeContainer)file.GetPreview()).Source}");
 }
