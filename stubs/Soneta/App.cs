@@ -52,7 +52,7 @@ namespace Soneta.Business.App
 
         public Database Database { get; }
 
-        public Session CreateSession(bool readOnly, bool config) => new(this, readOnly);
+        public Session CreateSession(bool readOnly, bool config) => new(this);
 
         public void Dispose()
         {

@@ -33,7 +33,7 @@ namespace Soneta.Business
 
     public enum AccessRights { Denied, ReadOnly, Granted }
 
-    public enum ActionMode { ReadOnlySession, SingleSession }
+    public enum ActionMode { ReadOnlySession }
 
     public class Session : ISessionable, IDisposable
     {
@@ -42,17 +42,15 @@ namespace Soneta.Business
         private List<(Row Row, Record Record, RowState State)> snapshot;
         private int lastAddedId;
 
-        internal Session(Login login, bool readOnly)
+        internal Session(Login login)
         {
             Login = login;
-            ReadOnly = readOnly;
             Modules = new Cache<ModuleInfo, Module>(info => info.Factory(this));
             Tables = new Cache<TableInfo, Table>(info => info.CreateTable(this));
             Keys = new Cache<KeyInfo, Key>(info => info.Factory(Tables[info.Table]));
         }
 
         public Login Login { get; }
-        public bool ReadOnly { get; }
         Session ISessionable.Session => this;
         public Cache<ModuleInfo, Module> Modules { get; }
         public Cache<TableInfo, Table> Tables { get; }
