@@ -49,6 +49,26 @@ public class PushSyncTests
     }
 
     [Fact]
+    public void EmployeeWithoutNameOrPeselIsPushedWithNulls()
+    {
+        using var webcon = new WebConStandIn();
+        using var erp = new ErpDatabase();
+        erp.AddEmployees(("00001", "Nowak"));
+        using (var session = erp.OpenSession())
+        {
+            var pracownik = KadryModule.GetInstance(session).Pracownicy.WgKodu["00001"];
+            pracownik.Imie = null;
+            pracownik.PESEL = null;
+            session.Save();
+        }
+
+        Push(erp);
+
+        var row = webcon.Query(EmployeesSql).Single();
+        Assert.Equal(new[] { "00001", null, "Nowak", null }, new[] { row[0], row[1], row[2], row[4] });
+    }
+
+    [Fact]
     public void EmployeeThatTheErpNoLongerHasIsRemovedWhileAnotherClientsStay()
     {
         using var webcon = new WebConStandIn();

@@ -61,7 +61,7 @@ namespace dorbenor.webcon.core.Services
                 if (typeof(T) == typeof(WebConResponse))
                 {
                     (response.Data as WebConResponse).Attachment = response.RawBytes;
-                    (response.Data as WebConResponse).Filename = response.ContentHeaders.FirstOrDefault(x => x.Name == "Content-Disposition")?.Value.ToString().Split(';')[1].Replace("\"", "").Replace(" filename=", "");
+                    (response.Data as WebConResponse).Filename = response.ContentHeaders.FirstOrDefault(x => x.Name == "Content-Disposition")?.Value.ToString().Split(';').ElementAtOrDefault(1)?.Replace("\"", "").Replace(" filename=", "");
                 }
 
                 return response.Data;

@@ -38,6 +38,12 @@ public class DocumentSyncItem : IPullSyncItem
 
     public void Pull(Session sess)
     {
+        // The session of an earlier Pull must not clear the rows that this one imports.
+        if (this.session != null)
+        {
+            this.session.Saved -= this.SessionOnSaved;
+        }
+
         this.session = sess;
         // Reset first so a Saved event raised before this pull finishes deletes nothing left over
         // from an earlier run.

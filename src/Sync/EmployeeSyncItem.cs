@@ -49,8 +49,9 @@ public class EmployeeSyncItem : SyncItem, IPushSyncItem
             }
 
             // All upserts are sent as one batch in a single command.
+            // An empty batch is not sent: a command with no text throws.
             command.CommandText = textSb.ToString();
-            var affectedRows = command.ExecuteNonQuery();
+            var affectedRows = textSb.Length > 0 ? command.ExecuteNonQuery() : 0;
             
             log.Trace("Affected rows: " + affectedRows);
             log.Trace("Removing emplyess not found in enova database...");
@@ -59,6 +60,7 @@ public class EmployeeSyncItem : SyncItem, IPushSyncItem
             command.CommandText = GetDeleteQuery(
                 pracownicy.Cast<Pracownik>().Select(s => s.Kod).ToArray(), 
                 this.config.GetIPowerId(session));
+            command.Parameters.AddWithValue("@clientId", this.config.GetIPowerId(session) ?? string.Empty);
 
             affectedRows = command.ExecuteNonQuery();
             
@@ -68,10 +70,16 @@ public class EmployeeSyncItem : SyncItem, IPushSyncItem
 
     /// <summary>
     /// Builds a DELETE that removes this client's employees whose codes are not in the list, e.g.
-    /// ["A1","B2"] gives NOT IN ('A1', 'B2').
+    /// ["A1","B2"] gives NOT IN ('A1', 'B2'); an empty list removes all of this client's employees.
     /// </summary>
     private string GetDeleteQuery(string[] activeEmployeeCodes, string iPowerId)
     {
+        // NOT IN () is not valid SQL.
+        if (activeEmployeeCodes.Length == 0)
+        {
+            return "DELETE FROM [Employee] WHERE [Client_ID_IPowerID] = @clientId";
+        }
+
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("DELETE FROM [Employee] WHERE [Employee_ID] NOT IN (");
         for (int i = 0; i < activeEmployeeCodes.Length; i++)

@@ -9,7 +9,7 @@ public abstract class SyncItem
 {
     /// <summary>
     /// Builds one transaction that updates the row with the given key or inserts it if absent;
-    /// strings are quoted and escaped, other values go in through ToString.
+    /// strings are quoted and escaped, other values go in through ToString and null as NULL.
     /// </summary>
     protected string BuildInsertOrUpdateSqlQuery(
         string tableName,
@@ -29,8 +29,8 @@ public abstract class SyncItem
         for (int i = 0; i < updates.Length; i++)
         {
             SqlValue fs = updates[i];
-            // Strings are quoted and escaped; other values are written with ToString.
-            stringBuilder.AppendLine($"[{fs.Field}] = { (fs.Value is string s ? $"'{Escape(s)}'" : fs.Value.ToString()) }");
+            // Strings are quoted and escaped; other values are written with ToString, null as NULL.
+            stringBuilder.AppendLine($"[{fs.Field}] = { (fs.Value is string s ? $"'{Escape(s)}'" : fs.Value?.ToString() ?? "NULL") }");
             if (i + 1 != updates.Length)
             {
                 stringBuilder.Append(",");
@@ -54,7 +54,7 @@ public abstract class SyncItem
         for (int i = 0; i < inserts.Length; i++)
         {
             SqlValue fs = inserts[i];
-            stringBuilder.Append($"{ (fs.Value is string s ? $"'{Escape(s)}'" : fs.Value.ToString()) }");
+            stringBuilder.Append($"{ (fs.Value is string s ? $"'{Escape(s)}'" : fs.Value?.ToString() ?? "NULL") }");
             if (i + 1 != inserts.Length)
             {
                 stringBuilder.Append(", ");
