@@ -57,10 +57,11 @@ public class EmployeeSyncItem : SyncItem, IPushSyncItem
             log.Trace("Removing emplyess not found in enova database...");
             
             // Built after the upserts so the rows just written are in the keep list.
+            var iPowerId = this.config.GetIPowerId(session);
             command.CommandText = GetDeleteQuery(
                 pracownicy.Cast<Pracownik>().Select(s => s.Kod).ToArray(), 
-                this.config.GetIPowerId(session));
-            command.Parameters.AddWithValue("@clientId", this.config.GetIPowerId(session) ?? string.Empty);
+                iPowerId);
+            command.Parameters.AddWithValue("@clientId", iPowerId ?? string.Empty);
 
             affectedRows = command.ExecuteNonQuery();
             
