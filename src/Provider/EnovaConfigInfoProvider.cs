@@ -17,7 +17,6 @@ namespace dorbenor.webcon.core.Provider
             // The match is by the exact name of the session database; with no match the result is
             // null.
             var dbConfig = WebConConfiguration.Default.Databases
-                .Cast<DatabaseConfigurationElement>()
                 .FirstOrDefault(f => f.Database == session.Login.Database.Name);
 
             return dbConfig?.IPowerId;

@@ -43,7 +43,7 @@ public class Sync
                 continue;
             }
 
-            var config = WebConConfiguration.Default.Databases.Cast<DatabaseConfigurationElement>()
+            var config = WebConConfiguration.Default.Databases
                 .FirstOrDefault(f => f.Database == name);
 
             if (config == null)

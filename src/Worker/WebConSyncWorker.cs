@@ -27,12 +27,10 @@ namespace dorbenor.webcon.core.Worker
                 DependencyContainer.Instance.Register<IConfigInfoProvider, EnovaConfigInfoProvider>();
             }
 
-            var configInfoProvider = DependencyContainer.Instance.GetInstance<IConfigInfoProvider>();
-
             // The container must be set up before this line, because Sync creates its items in a
             // field initializer.
             Sync.Sync sync = new Sync.Sync();
-            sync.Run(WebConConfiguration.Default.Databases.Cast<DatabaseConfigurationElement>().Select(s => s.Database)
+            sync.Run(WebConConfiguration.Default.Databases.Select(s => s.Database)
                 .ToArray());
         }
     }
