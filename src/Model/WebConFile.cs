@@ -51,12 +51,12 @@ namespace dorbenor.webcon.core.Model
         public void PobierzPlik()
         {
 
-            var w1 = new WebConServiseDataWorker()
+            var worker = new WebConServiseDataWorker()
             {
                 File = this
             };
 
-            w1.Action();
+            worker.Action();
         }
 
     }

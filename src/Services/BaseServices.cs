@@ -20,9 +20,9 @@ namespace dorbenor.webcon.core.Services
 
         public BaseServices()
         {
-            IConfigInfoProvider _configuration = DependencyContainer.Instance.GetInstance<IConfigInfoProvider>();
+            IConfigInfoProvider configuration = DependencyContainer.Instance.GetInstance<IConfigInfoProvider>();
 
-            _baseUrl = _configuration.GetWebConApiUrl();
+            _baseUrl = configuration.GetWebConApiUrl();
 
             InitializeRestClient();
         }
@@ -104,8 +104,8 @@ namespace dorbenor.webcon.core.Services
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     Trace.WriteLine($"Błąd token wygasł, należy uruchomić metodę jeszcze raz: {response.StatusCode}", "Api WebCon");
-                    WebConSignServices _services = new WebConSignServices();
-                    _services.NewToken();
+                    WebConSignServices signServices = new WebConSignServices();
+                    signServices.NewToken();
                 }
 
                 // Szczegóły błędu

@@ -11,12 +11,12 @@ public class WebConSignServices : BaseServices
     /// </summary>
     public WebConSignResponse NewToken()
     {
-        IConfigInfoProvider _configuration = DependencyContainer.Instance.GetInstance<IConfigInfoProvider>();
+        IConfigInfoProvider configuration = DependencyContainer.Instance.GetInstance<IConfigInfoProvider>();
 
         var request = new WebConSignRequest
         {
-            Username = _configuration.GetWebConApiUser(),
-            Password = _configuration.GetWebConApiPassword(),
+            Username = configuration.GetWebConApiUser(),
+            Password = configuration.GetWebConApiPassword(),
         };
 
         // składamy żądanie 
@@ -25,10 +25,10 @@ public class WebConSignServices : BaseServices
 
         // Execute throws on failure, so the stored token is only replaced after a successful
         // login.
-        var Response = Execute<WebConSignResponse>(restRequest);
+        var response = Execute<WebConSignResponse>(restRequest);
 
-        DependencyContainer.Token = Response.Token;
+        DependencyContainer.Token = response.Token;
 
-        return Response;
+        return response;
     }
 }
